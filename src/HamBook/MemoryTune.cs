@@ -16,7 +16,7 @@ namespace HamBook
     public class MemoryTune
     {
         private readonly CatAssemblies _catAssemblies;
-        private readonly Configuration _configuration;
+        private readonly Configuration.Configuration _configuration;
         private readonly MemoryBanks _memoryBanks;
 
         private CancellationToken _scanningCancellationToken;
@@ -29,7 +29,7 @@ namespace HamBook
         }
 
         public MemoryTune(CatAssemblies catAssemblies, SerialPortStream serialPort,
-            Configuration configuration) : this()
+            Configuration.Configuration configuration) : this()
         {
             _catAssemblies = catAssemblies;
             _serialPort = serialPort;

@@ -24,7 +24,7 @@ public class MemoryReadCommand : Generic.CAT.ReadMemoryChannelCommand {
         Answer = 41
     };
 
-    public override MemoryChannel Read(string location) {
+    public override Generic.MemoryChannel Read(string location) {
         // The location is inserted verbatim. It must be three characters for the 6-byte read
         // command, such as "001" rather than "1".
         SerialPort.Write($"{Name}{location}{Constants.Eot}");
@@ -36,7 +36,7 @@ public class MemoryReadCommand : Generic.CAT.ReadMemoryChannelCommand {
         return Parse(input);
     }
 
-    public override async Task<MemoryChannel> ReadAsync(string location, CancellationToken cancellationToken) {
+    public override async Task<Generic.MemoryChannel> ReadAsync(string location, CancellationToken cancellationToken) {
         var buffer = Constants.Encoding.GetBytes($"{Name}{location}{Constants.Eot}");
         await SerialPort.WriteAsync(buffer, 0, buffer.Length, cancellationToken);
         var inBuffer = new byte[CatLength.Answer];

@@ -24,7 +24,7 @@ public class RadioModeCommand : Generic.CAT.OperatingModeCommand {
         Read = 4
     };
 
-    public override bool Set(RadioMode radioMode) {
+    public override bool Set(Generic.RadioMode radioMode) {
         // A literal 0 sits between Name and the mode code both when setting and when reading. The
         // set command is 5 bytes and the read command is 4.
         SerialPort.Write($"{Name}0{radioMode.Code}{Constants.Eot}");
@@ -33,13 +33,13 @@ public class RadioModeCommand : Generic.CAT.OperatingModeCommand {
         return Read().Code == radioMode.Code;
     }
 
-    public override async Task<bool> SetAsync(RadioMode radioMode, CancellationToken cancellationToken) {
+    public override async Task<bool> SetAsync(Generic.RadioMode radioMode, CancellationToken cancellationToken) {
         var buffer = Constants.Encoding.GetBytes($"{Name}0{radioMode.Code}{Constants.Eot}");
         await SerialPort.WriteAsync(buffer, 0, buffer.Length, cancellationToken);
         return (await ReadAsync(cancellationToken)).Code == radioMode.Code;
     }
 
-    public override RadioMode Read() {
+    public override Generic.RadioMode Read() {
         SerialPort.Write($"{Name}0{Constants.Eot}");
         var buffer = new byte[CatLength.Answer];
         if (SerialPort.Read(buffer, 0, CatLength.Answer) != CatLength.Answer) throw new UnexpectedRadioResponseException(Name, buffer);
@@ -49,7 +49,7 @@ public class RadioModeCommand : Generic.CAT.OperatingModeCommand {
         return new RadioMode(char.Parse(match.Result("${mode}")));
     }
 
-    public override async Task<RadioMode> ReadAsync(CancellationToken cancellationToken) {
+    public override async Task<Generic.RadioMode> ReadAsync(CancellationToken cancellationToken) {
         var buffer = Constants.Encoding.GetBytes($"{Name}0{Constants.Eot}");
         await SerialPort.WriteAsync(buffer, 0, buffer.Length, cancellationToken);
         var inBuffer = new byte[CatLength.Answer];
