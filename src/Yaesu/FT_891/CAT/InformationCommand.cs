@@ -98,11 +98,11 @@ namespace HamBook.Radios.Yaesu.FT_891.CAT
             // Any nonzero digit counts as on.
             var clar = int.Parse(match.Result("${clar}")) != 0;
             var mode = char.Parse(match.Result("${mode}"));
-            var storage = match.Result("${storage}");
+            var storage = int.Parse(match.Result("${storage}"));
             var ctcssMode = int.Parse(match.Result("${ctcssMode}"));
             var phase = int.Parse(match.Result("${phase}"));
-            // ClarifierDirection takes the raw character as its enum value. Storage needs a
-            // conversion from string. An unknown mode character throws in the RadioMode
+            // ClarifierDirection takes the raw character as its enum value. Storage takes the
+            // code through the int conversion. An unknown mode character throws in the RadioMode
             // constructor.
             var information = new Generic.Information
             {

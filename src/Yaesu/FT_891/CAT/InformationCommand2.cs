@@ -33,11 +33,11 @@ public class InformationCommand2 : Generic.CAT.InformationCommand {
         // Any nonzero digit counts as on.
         var clar = int.Parse(match.Result("${clar}")) != 0;
         var mode = char.Parse(match.Result("${mode}"));
-        // storage, ctcssMode and phase stay strings here. They are converted by the RadioStorage
+        // storage, ctcssMode and phase are codes, so they go to the int forms of the RadioStorage
         // cast and the Ctcss and Phase constructors.
-        var storage = match.Result("${storage}");
-        var ctcssMode = match.Result("${ctcssMode}");
-        var phase = match.Result("${phase}");
+        var storage = int.Parse(match.Result("${storage}"));
+        var ctcssMode = int.Parse(match.Result("${ctcssMode}"));
+        var phase = int.Parse(match.Result("${phase}"));
 
         return new Information {
             RadioBank = radioBank,

@@ -23,8 +23,8 @@ namespace HamBook.Radios.Yaesu.FT_891.CAT
         {
             // Both the literal 0 after the clarifier flag and the 00 before the phase are fixed in
             // both directions. The digit after the mode is accepted as any digit here but always
-            // sent as 1. Text is 0 to 12 printable characters, so space padding comes back as part
-            // of it.
+            // sent as 1. Text is 0 to 12 printable characters; the space padding that Compose adds
+            // comes back as part of it and Parse trims it off.
             _readRegex = new Regex($"^{Name}(?<currentLocation>[0-9PLU]{{3}})(?<frequency>[0-9]{{9}})(?<clarifierDirection>[\\+\\-]{{1}})(?<clarifierOffset>[0-9]{{4}})(?<clar>[01]{{1}})0(?<mode>[123456789ABCD]{{1}})[0-9]{{1}}(?<ctcss>[012]{{1}})00(?<phase>[012]{{1}})(?<tag>[01]{{1}})(?<text>[ -~]{{0,12}}){Constants.Eot}$", RegexOptions.Compiled);
         }
 
@@ -107,7 +107,7 @@ namespace HamBook.Radios.Yaesu.FT_891.CAT
             var ctcss = int.Parse(read.Result("${ctcss}"));
             var phase = int.Parse(read.Result("${phase}"));
             var tag = int.Parse(read.Result("${tag}")) != 0;
-            var text = read.Result("${text}");
+            var text = read.Result("${text}").TrimEnd();
 
             return new MemoryChannel
             {

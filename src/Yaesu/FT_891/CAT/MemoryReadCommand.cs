@@ -12,10 +12,10 @@ public class MemoryReadCommand : Generic.CAT.ReadMemoryChannelCommand {
     private readonly Regex _readRegex;
 
     public MemoryReadCommand(SerialPortStream serialPort) : base(serialPort) {
-        // Layout: 3-character location, 9-digit frequency, sign, 4-digit offset, clar flag,
-        // literal 0, mode code, one ignored digit, storage flag, CTCSS 0–2, literal 00, phase 0–2,
-        // Eot. The answer is 41 bytes.
-        _readRegex = new Regex($"^{Name}(?<currentLocation>[0-9PLU]{{3}})(?<frequency>[0-9]{{9}})(?<clarifierDirection>[\\+\\-]{{1}})(?<clarifierOffset>[0-9]{{4}})(?<clar>[01]{{1}})0(?<mode>[123456789ABCD]{{1}})[0-9]{{1}}(?<storage>[01]{{1}})(?<ctcssMode>[012]{{1}})00(?<phase>[012]{{1}}){Constants.Eot}$", RegexOptions.Compiled);
+        // Layout, the same record as MT: 3-character location, 9-digit frequency, sign, 4-digit
+        // offset, clar flag, literal 0, mode code, one ignored digit, CTCSS 0–2, literal 00,
+        // phase 0–2, tag flag, text of up to 12 characters, Eot. The answer is 41 bytes.
+        _readRegex = new Regex($"^{Name}(?<currentLocation>[0-9PLU]{{3}})(?<frequency>[0-9]{{9}})(?<clarifierDirection>[\\+\\-]{{1}})(?<clarifierOffset>[0-9]{{4}})(?<clar>[01]{{1}})0(?<mode>[123456789ABCD]{{1}})[0-9]{{1}}(?<ctcssMode>[012]{{1}})00(?<phase>[012]{{1}})(?<tag>[01]{{1}})(?<text>[ -~]{{0,12}}){Constants.Eot}$", RegexOptions.Compiled);
     }
 
     public override CatLength CatLength => new CatLength {
@@ -61,12 +61,12 @@ public class MemoryReadCommand : Generic.CAT.ReadMemoryChannelCommand {
         // Any nonzero digit counts as on.
         var clar = int.Parse(match.Result("${clar}")) != 0;
         var mode = char.Parse(match.Result("${mode}"));
-        // CTCSS and phase are parsed to integers here, whereas the information command passes them
-        // to the same types as strings.
+        // CTCSS and phase are parsed to integers, the codes that Ctcss and Phase take.
         var ctcssMode = int.Parse(match.Result("${ctcssMode}"));
         var phase = int.Parse(match.Result("${phase}"));
         var tag = int.Parse(match.Result("${tag}")) != 0;
-        var text = match.Result("${text}");
+        // The radio pads the text with spaces to 12 characters.
+        var text = match.Result("${text}").TrimEnd();
 
         return new MemoryChannel {
             CurrentLocation = currentLocation,
