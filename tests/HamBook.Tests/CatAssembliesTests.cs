@@ -1,11 +1,17 @@
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using HamBook.Radios;
 using RJCP.IO.Ports;
 using Xunit;
 
 namespace HamBook.Tests
 {
-    public class CatAssembliesTests
+    [Collection("Radio")]
+    public class CatAssembliesTests : RadioTest
     {
+        public CatAssembliesTests(RadioFixture radio) : base(radio) { }
+
         [Fact]
         public void LoadsTheHandlersOfTheNamedRadioOnly()
         {
@@ -16,6 +22,28 @@ namespace HamBook.Tests
                 Assert.Equal(28, ft891.Count);
                 Assert.Equal(0, other.Count);
             }
+        }
+
+        [Fact]
+        public async Task ReportsUnknownCommandsMissingMethodsAndUnmatchedAnswers()
+        {
+            var unknown = Assert.Throws<CatCommandException>(() => Cat.CatRead<int>("ZZ", None));
+            Assert.Equal("ZZ", unknown.Command);
+            Assert.Null(unknown.Method);
+            await Assert.ThrowsAsync<CatCommandException>(() => Cat.CatReadAsync<int>("ZZ", None, CancellationToken.None));
+
+            var missing = Assert.Throws<CatCommandException>(() => Cat.CatRead<int>("SV", None));
+            Assert.Equal("SV", missing.Command);
+            Assert.Equal("Read", missing.Method);
+            Assert.Equal("Parse", Assert.Throws<CatCommandException>(() => Cat.CatParse("FA", new object[] { "FA;" }, out int _)).Method);
+            Assert.Equal(0, Cat.CatGetDefault<int>("FA", None));
+
+            // Menu 9999 does not exist, so the radio answers "?;".
+            var wrapped = Assert.Throws<TargetInvocationException>(() => Cat.CatRead<int>("EX", new object[] { 9999 }));
+            var unmatched = Assert.IsType<UnmatchedRadioResponseException>(wrapped.InnerException);
+            Assert.Equal("EX", unmatched.Name);
+            Assert.StartsWith("?;", unmatched.Answer);
+            await Assert.ThrowsAsync<UnmatchedRadioResponseException>(() => Cat.CatReadAsync<int>("EX", new object[] { 9999 }, CancellationToken.None));
         }
     }
 }

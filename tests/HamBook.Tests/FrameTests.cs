@@ -11,14 +11,9 @@ namespace HamBook.Tests
     /// The status (IF, AI) and memory (MT, MR) frames.
     /// </summary>
     [Collection("Radio")]
-    public class FrameTests
+    public class FrameTests : RadioTest
     {
-        private readonly CatAssemblies _cat;
-
-        public FrameTests(RadioFixture radio)
-        {
-            _cat = radio.Cat;
-        }
+        public FrameTests(RadioFixture radio) : base(radio) { }
 
         private static Ft891.MemoryChannel Channel(string location, int frequency, string text) => new Ft891.MemoryChannel
         {
@@ -32,11 +27,11 @@ namespace HamBook.Tests
         [Fact]
         public void InformationReadGivesTheRadioState()
         {
-            _cat.CatSet("FA", new object[] { 7030000 });
-            _cat.CatSet("MD", new object[] { new Ft891.RadioMode("CW_1") });
-            _cat.CatSet("MC", new object[] { "005" });
+            Cat.CatSet("FA", new object[] { 7030000 });
+            Cat.CatSet("MD", new object[] { new Ft891.RadioMode("CW_1") });
+            Cat.CatSet("MC", new object[] { "005" });
 
-            var information = _cat.CatRead<Information>("IF", new object[] { });
+            var information = Cat.CatRead<Information>("IF", new object[] { });
 
             Assert.Equal(7030000, information.Frequency);
             Assert.Equal('3', information.RadioMode.Code);
@@ -49,7 +44,7 @@ namespace HamBook.Tests
         [Fact]
         public void AutoInformationParsesAStatusFrameAndRefusesAnotherAnswer()
         {
-            Assert.True(_cat.CatParse("AI", new object[] { "IF012014074000-012310C51001;" }, out Information information));
+            Assert.True(Cat.CatParse("AI", new object[] { "IF012014074000-012310C51001;" }, out Information information));
             Assert.Equal(12, information.RadioBank);
             Assert.Equal(14074000, information.Frequency);
             Assert.Equal(ShiftDirection.MINUS_SHIFT, information.ClarifierDirection.Direction);
@@ -60,15 +55,15 @@ namespace HamBook.Tests
             Assert.Equal(CtcssMode.EncDec, information.Ctcss.Mode);
             Assert.Equal(PhaseMode.PlusShift, information.Phase.Mode);
 
-            Assert.False(_cat.CatParse("AI", new object[] { "AI1;" }, out Information _));
+            Assert.False(Cat.CatParse("AI", new object[] { "AI1;" }, out Information _));
         }
 
         [Fact]
         public void MemoryReadGivesTheChannelWrittenWithMemoryTag()
         {
-            _cat.CatWrite<MemoryChannel>("MT", new object[] { Channel("010", 14074000, "FT8") });
+            Cat.CatWrite<MemoryChannel>("MT", new object[] { Channel("010", 14074000, "FT8") });
 
-            var channel = _cat.CatRead<MemoryChannel>("MR", new object[] { "010" });
+            var channel = Cat.CatRead<MemoryChannel>("MR", new object[] { "010" });
 
             Assert.Equal(14074000, channel.Frequency);
             Assert.Equal('2', channel.MemoryRadioMode.Code);
@@ -79,8 +74,8 @@ namespace HamBook.Tests
         [Fact]
         public async Task MemoryTagSetConfirmsAChannelWithShortText()
         {
-            Assert.True(await _cat.CatSetAsync<MemoryChannel, bool>("MT", new object[] { Channel("011", 7074000, "FT8") }, CancellationToken.None));
-            Assert.Equal("FT8", _cat.CatRead<MemoryChannel>("MT", new object[] { "011" }).Text);
+            Assert.True(await Cat.CatSetAsync<MemoryChannel, bool>("MT", new object[] { Channel("011", 7074000, "FT8") }, CancellationToken.None));
+            Assert.Equal("FT8", Cat.CatRead<MemoryChannel>("MT", new object[] { "011" }).Text);
         }
     }
 }

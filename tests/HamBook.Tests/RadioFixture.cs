@@ -76,4 +76,21 @@ namespace HamBook.Tests
 
     [CollectionDefinition("Radio")]
     public class RadioCollection : ICollectionFixture<RadioFixture> { }
+
+    /// <summary>
+    /// Base of the test classes that talk to the stand-in through the fixture's CatAssemblies.
+    /// </summary>
+    public abstract class RadioTest
+    {
+        protected static readonly object[] None = { };
+
+        protected RadioTest(RadioFixture radio)
+        {
+            Radio = radio;
+        }
+
+        protected RadioFixture Radio { get; }
+
+        protected CatAssemblies Cat => Radio.Cat;
+    }
 }
