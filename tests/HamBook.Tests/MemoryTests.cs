@@ -18,8 +18,8 @@ namespace HamBook.Tests
         [Fact]
         public void SelectsStepsAndStoresMemoryChannels()
         {
-            Cat.CatSet("MC", new object[] { "005" });
-            Assert.Equal("005", Cat.CatRead<string>("MC", None));
+            Cat.CatSet("MC", new object[] { "007" });
+            Assert.Equal("007", Cat.CatRead<string>("MC", None));
 
             Cat.CatSet("MC", new object[] { "099" });
             Cat.CatWrite<ChannelDirection>("CH", new object[] { ChannelDirection.CHANNEL_UP });

@@ -15,11 +15,11 @@ namespace HamBook.Tests
         [Fact]
         public async Task SetsAndReadsBothVfoFrequencies()
         {
-            Cat.CatSet("FA", new object[] { 7074000 });
-            Assert.Equal(7074000, Cat.CatRead<int>("FA", None));
+            Cat.CatSet("FA", new object[] { 7100000 });
+            Assert.Equal(7100000, Cat.CatRead<int>("FA", None));
 
-            Assert.True(await Cat.CatSetAsync<int, bool>("FB", new object[] { 14074000 }, CancellationToken.None));
-            Assert.Equal(14074000, await Cat.CatReadAsync<int>("FB", None, CancellationToken.None));
+            Assert.True(await Cat.CatSetAsync<int, bool>("FB", new object[] { 14100000 }, CancellationToken.None));
+            Assert.Equal(14100000, await Cat.CatReadAsync<int>("FB", None, CancellationToken.None));
         }
 
         private void AssertVfos(int a, int b)
