@@ -1,9 +1,7 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Serialization;
-using HamBook.Radios;
 using HamBook.Radios.Generic;
 using Xunit;
 using Ft891 = HamBook.Radios.Yaesu.FT_891;

@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using HamBook.Radios;
 using HamBook.Radios.Generic;
 using Xunit;
 using Ft891 = HamBook.Radios.Yaesu.FT_891;
