@@ -345,7 +345,7 @@ namespace HamBook.Radios
             {
                 if (_serialPort.IsOpen)
                 {
-                    await _serialPort.FlushAsync(cancellationToken);
+                    await _serialPort.FlushAsync();
                     _serialPort.Close();
                 }
                 _semaphoreSlim.Release();
@@ -424,7 +424,7 @@ namespace HamBook.Radios
             {
                 if (_serialPort.IsOpen)
                 {
-                    await _serialPort.FlushAsync(cancellationToken);
+                    await _serialPort.FlushAsync();
                     _serialPort.Close();
                 }
                 _semaphoreSlim.Release();
@@ -475,7 +475,7 @@ namespace HamBook.Radios
             {
                 if (_serialPort.IsOpen)
                 {
-                    await _serialPort.FlushAsync(cancellationToken);
+                    await _serialPort.FlushAsync();
                 }
                 _semaphoreSlim.Release();
             }
@@ -524,7 +524,7 @@ namespace HamBook.Radios
             {
                 if (_serialPort.IsOpen)
                 {
-                    await _serialPort.FlushAsync(cancellationToken);
+                    await _serialPort.FlushAsync();
                     _serialPort.Close();
                 }
                 _semaphoreSlim.Release();
@@ -613,7 +613,7 @@ namespace HamBook.Radios
             {
                 if (_serialPort.IsOpen)
                 {
-                    await _serialPort.FlushAsync(cancellationToken);
+                    await _serialPort.FlushAsync();
                     _serialPort.Close();
                 }
                 _semaphoreSlim.Release();

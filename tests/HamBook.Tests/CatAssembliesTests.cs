@@ -45,5 +45,20 @@ namespace HamBook.Tests
             Assert.StartsWith("?;", unmatched.Answer);
             await Assert.ThrowsAsync<UnmatchedRadioResponseException>(() => Cat.CatReadAsync<int>("EX", new object[] { 9999 }, CancellationToken.None));
         }
+
+        [Fact]
+        public async Task AnswersTheNextCallAfterACancelledOne()
+        {
+            // An own instance, so that a call left hanging does not hold the fixture's.
+            using (var cat = new CatAssemblies(new SerialPortStream(Radio.Path), "Yaesu FT-891"))
+            using (var cancellation = new CancellationTokenSource(200))
+            {
+                // The EX answer is shorter than 12 bytes, so the read waits the port's 1 s timeout
+                // and the cancel lands inside the call.
+                await Record.ExceptionAsync(() => cat.CatReadAsync<int>("EX", new object[] { 401 }, cancellation.Token));
+                var read = Task.Run(() => cat.CatRead<int>("FA", None));
+                Assert.True(read.Wait(5000));
+            }
+        }
     }
 }
