@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using HamBook.Radios.Generic;
 using Xunit;
@@ -32,6 +33,15 @@ namespace HamBook.Tests
             var channel = Cat.CatRead<MemoryChannel>("MT", new object[] { "020" });
             Assert.Equal(3573000, channel.Frequency);
             Assert.Equal("DATA-USB", channel.MemoryRadioMode.Name);
+        }
+
+        [Fact]
+        public async Task StoresVfoAInTheSelectedChannelAsynchronously()
+        {
+            Cat.CatSet("MC", new object[] { "031" });
+            Cat.CatSet("FA", new object[] { 10136000 });
+            await Cat.CatWriteAsync("VM", None, CancellationToken.None);
+            Assert.Equal(10136000, Cat.CatRead<MemoryChannel>("MT", new object[] { "031" }).Frequency);
         }
 
         [Fact]

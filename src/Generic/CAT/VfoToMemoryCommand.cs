@@ -1,10 +1,11 @@
 using System.Security;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace HamBook.Radios.Generic.CAT
 {
    /// <summary>
-   /// Abstract VM command that copies VFO-A into a memory channel; neither Set nor CatWriteAsync
+   /// Abstract VM command that copies VFO-A into a memory channel; neither Set nor WriteAsync
    /// takes a channel or frequency argument.
    /// </summary>
    public abstract class VfoToMemoryCommand : Cat
@@ -25,6 +26,6 @@ namespace HamBook.Radios.Generic.CAT
       /// Execute vfo->memory copy
       /// </summary>
       /// <returns></returns>
-      public abstract void CatWriteAsync(CancellationToken cancellationToken);
+      public abstract Task WriteAsync(CancellationToken cancellationToken);
    }
 }

@@ -193,7 +193,7 @@ namespace HamBook.Radios.Yaesu.FT_891.CAT {
 
         public override void Set() => SerialPort.Write($"{Name}{Constants.Eot}");
 
-        public override async void CatWriteAsync(CancellationToken cancellationToken) {
+        public override async Task WriteAsync(CancellationToken cancellationToken) {
             var request = Constants.Encoding.GetBytes($"{Name}{Constants.Eot}");
             await SerialPort.WriteAsync(request, 0, request.Length, cancellationToken);
         }
