@@ -55,7 +55,7 @@ namespace HamBook
             _scanningCancellationTokenSource = new CancellationTokenSource();
             _scanningCancellationToken = _scanningCancellationTokenSource.Token;
 
-            _scanThread = new Thread(Tune);
+            _scanThread = new Thread(queue => Tune(queue).Wait());
 
             // The channel list is taken once, at Start. Channels added to the banks later are not
             // visited in this run.
@@ -82,7 +82,7 @@ namespace HamBook
         /// it over. The loop ends when the queue is empty or the token is cancelled; a failure on
         /// one channel is logged and the next channel follows.
         /// </summary>
-        private async void Tune(object obj)
+        private async Task Tune(object obj)
         {
             var memoryBankQueue = (Queue<string>)obj;
             while (!_scanningCancellationToken.IsCancellationRequested && memoryBankQueue.Count != 0)

@@ -66,6 +66,27 @@ namespace HamBook.Tests
         }
 
         [Fact]
+        public void MemoryTuneStopWaitsForTheWalkToEnd()
+        {
+            // An own radio that freezes, so that the walk's first exchange waits the port's 1 s
+            // timeout.
+            using (var radio = new RadioFixture())
+            {
+                radio.Signal("STOP");
+                var memoryTune = new MemoryTune(radio.Cat, radio.Port, new Configuration.Configuration { Radio = "Yaesu FT-891" });
+                memoryTune.Start();
+                for (var i = 0; i < 50 && !radio.Port.IsOpen; i++)
+                {
+                    Thread.Sleep(100);
+                }
+                memoryTune.Stop();
+                // The walk's exchange has ended and closed the port, so a Start now cannot run
+                // beside it.
+                Assert.False(radio.Port.IsOpen);
+            }
+        }
+
+        [Fact]
         public void SavesAMemoryChannelAsXmlAndLoadsItBack()
         {
             var channel = new Ft891.MemoryChannel

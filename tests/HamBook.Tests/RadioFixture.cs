@@ -65,10 +65,22 @@ namespace HamBook.Tests
             }
         }
 
+        /// <summary>
+        /// Sends a signal to the stand-in: STOP freezes it, as a radio that answers nothing, and
+        /// KILL takes it away, as a radio that is unplugged.
+        /// </summary>
+        public void Signal(string signal)
+        {
+            Process.Start("kill", $"-{signal} {_radio.Id}").WaitForExit();
+        }
+
         public void Dispose()
         {
             Cat.Dispose();
-            _radio.Kill();
+            if (!_radio.HasExited)
+            {
+                _radio.Kill();
+            }
             _radio.WaitForExit();
             File.Delete(Path);
         }

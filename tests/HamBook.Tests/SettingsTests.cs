@@ -60,6 +60,25 @@ namespace HamBook.Tests
         }
 
         [Fact]
+        public async Task EndsAPowerCallThatIsCancelledOrLosesTheRadio()
+        {
+            // An own radio, so that a call left hanging holds neither the fixture's port nor its radio.
+            using (var radio = new RadioFixture())
+            {
+                // Each call returns after its 1 s wake-up read; the cancel and the unplugging then
+                // land in the 1.5 s wait before the command is sent.
+                var read = radio.Cat.CatReadAsync<PowerState>("PS", None, new CancellationTokenSource(500).Token);
+                Assert.Same(read, await Task.WhenAny(read, Task.Delay(5000)));
+                await Assert.ThrowsAnyAsync<System.OperationCanceledException>(() => read);
+
+                var set = radio.Cat.CatSetAsync<PowerState, bool>("PS", new object[] { PowerState.OFF }, CancellationToken.None);
+                radio.Signal("KILL");
+                Assert.Same(set, await Task.WhenAny(set, Task.Delay(5000)));
+                await Assert.ThrowsAsync<System.IO.IOException>(() => set);
+            }
+        }
+
+        [Fact]
         public void TurnsMenuValuesIntoCodesAndSetsThem()
         {
             var menu = RadioMenu.Create("Yaesu FT-891");
@@ -69,6 +88,7 @@ namespace HamBook.Tests
             Assert.Equal(0, menu.MenuToCAT(513, "-20"));
             Assert.Equal(40, menu.MenuToCAT(513, "20"));
             Assert.Equal(1, menu.MenuToCAT(1302, "75"));
+            Assert.Equal(2, menu.MenuToCAT(1406, "9"));
             Assert.Equal(-1, menu.MenuToCAT(205, "3.0"));
             Assert.Equal(7, menu.MenuToCAT(101, "7"));
             Assert.Throws<System.ArgumentException>(() => menu.MenuToCAT(101, "seven"));

@@ -236,8 +236,7 @@ namespace HamBook.Radios.Yaesu.FT_891
                 case 1405:
                     return IndexOf(new[] {2, 5, 10}, value);
                 case 1406:
-                    // Codes follow this array's order, not numeric order.
-                    return IndexOf(new[] {2.5, 5, 2.9, 10, 12.5, 25}, value);
+                    return IndexOf(new[] {2.5, 5, 9, 10, 12.5, 25}, value);
                 case 1407:
                     return IndexOf(new[] {5, 6.25, 10, 12.5, 15, 20, 25}, value);
                 case 1501:

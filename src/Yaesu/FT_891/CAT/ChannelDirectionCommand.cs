@@ -12,7 +12,7 @@ public class ChannelDirectionCommand : Generic.CAT.ChannelUpDownCommand {
     public ChannelDirectionCommand(SerialPortStream serialPort) : base(serialPort) { }
 
     public override CatLength CatLength => new CatLength {
-        Set = 3
+        Set = 4
     };
 
     /// <summary>

@@ -13,7 +13,7 @@ namespace HamBook.Radios.Yaesu.FT_891.CAT
         /// <summary>
         /// The Set length must equal the written frame: the name plus Constants.Eot.
         /// </summary>
-        public override CatLength CatLength => new CatLength(){Set = 4};
+        public override CatLength CatLength => new CatLength(){Set = 3};
 
         public override void Set()
         {

@@ -49,10 +49,10 @@ namespace HamBook.Radios.Yaesu.FT_891.CAT
         public override async Task<Generic.MemoryChannel> ReadAsync(string location, CancellationToken cancellationToken)
         {
             var cmd = Constants.Encoding.GetBytes($"{Name}{location}{Constants.Eot}");
-            await SerialPort.WriteAsync(cmd, 0, cmd.Length);
+            await SerialPort.WriteAsync(cmd, 0, cmd.Length, cancellationToken);
 
             var catResponse = new Byte[CatLength.Answer];
-            if(await SerialPort.ReadAsync(catResponse, 0, CatLength.Answer) != CatLength.Answer)
+            if(await SerialPort.ReadAsync(catResponse, 0, CatLength.Answer, cancellationToken) != CatLength.Answer)
             {
                 //Something went wrong, the answer is not in the right format.
                 // Serial port timeout due to radio busy/freeze?

@@ -58,7 +58,10 @@ namespace HamBook.Radios.Yaesu.FT_891.CAT
                     // back.
                     taskCompletionSource.TrySetResult(true);
                 }
-            });
+            }).Unwrap().ContinueWith(failed =>
+                // A failed write ends the call with its error instead of leaving it waiting.
+                taskCompletionSource.TrySetException(failed.Exception.InnerExceptions),
+                TaskContinuationOptions.OnlyOnFaulted);
 
             await taskCompletionSource.Task;
 
@@ -99,7 +102,12 @@ namespace HamBook.Radios.Yaesu.FT_891.CAT
 
                    int rs = int.Parse(read.Result("${state}"));
                    waitResult.TrySetResult(rs);
-               });
+               }).Unwrap().ContinueWith(failed =>
+               {
+                   // A cancelled or failed query ends the call instead of leaving it waiting.
+                   if (failed.IsCanceled) waitResult.TrySetCanceled();
+                   else waitResult.TrySetException(failed.Exception.InnerExceptions);
+               }, TaskContinuationOptions.NotOnRanToCompletion);
 
             // 0 maps to OFF and 1 to ON. The -1 from a short or unmatched reply maps to NONE.
             switch (await waitResult.Task)
